@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameLogic;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Extension.CustomMono;
 
 namespace GameLogic
 {
