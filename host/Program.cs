@@ -125,7 +125,7 @@ namespace Host
             var lm = GameObject.Find("Main") != null ? LevelManager.Instance : null;
             if (lm == null) return;
             var lv = lm.CurLevel;
-            o.WriteLine("level " + (lv.FirID + 1) + "-" + lv.SecID + " state " + lm.LevelState + " lives " + ControlPlayer.Instance.Life
+            o.WriteLine("level " + (lv.FirID + 1) + "-" + lv.SecID + " state " + lm.LevelState + " balls " + ControlPlayer.Instance.GetComponentInChildren<TextMesh>(true).text
                 + " diamonds " + PlayerData.Instance.Diamond + " energy " + SkillManager.Instance.CurEnergy + "/" + SkillManager.Instance.MaxEnergy);
             if (lm.LevelRoot != null) o.WriteLine("stage root " + lm.LevelRoot.transform.position + " targets " + lm.CurTargetCount);
             o.WriteLine("ball " + ControlPlayer.Instance.transform.position + " speed " + ControlPlayer.Instance.Rigidbody.velocity.magnitude.ToString("F1", CultureInfo.InvariantCulture));
