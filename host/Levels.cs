@@ -22,7 +22,8 @@ namespace Host
             data.levelDifficulty = LevelManager.IsDiamondLevel(new LevelID(f, s)) ? ELevelDifficulty.Dif_Bonus : ELevelDifficulty.Dif_1;
             Scenes.Obj("OriginalPosition", root.transform, new Vector3(0, 0, -8));
 
-            bool bounce = s == 3;
+            // Stage 2 (F 1) has bounce walls; the others normal walls.
+            bool bounce = f == 1;
             Wall(root, "Wall_Left", new Vector3(-7, 0, 0), new Vector3(2, 2, 26), bounce);
             Wall(root, "Wall_Right", new Vector3(7, 0, 0), new Vector3(2, 2, 26), bounce);
             Wall(root, "Wall_Back", new Vector3(0, 0, 12), new Vector3(16, 2, 2), bounce);
@@ -31,24 +32,24 @@ namespace Host
             {
                 var path = Scenes.Obj("D_Path1", root.transform);
                 for (int i = 0; i < 5; i++) Scenes.Obj("Point" + i, path.transform, new Vector3(0, 0, -5 + 2.5f * i));
+                // What the prefab's "Set Value" context menu stores: each D_Path child is a layout.
+                data.data.DiamondPath = new[] { path };
                 return root;
             }
 
-            switch (f * 10 + s)
+            // Sub-stage 1 of each stage holds a prop; the other sub-stages a plain wedge of targets.
+            switch (s == 1 ? f : -1)
             {
-                case 2:
+                case 0:
+                    Cluster(root, 3).gameObject.AddComponent<CollisionColor>().Collision = Scenes.Mat("Hit", Color.red);
+                    break;
+                case 1:
                     Bomb(root, new Vector3(0, 0, 2));
                     Bomb(root, new Vector3(1.8f, 0, 3.2f));
                     Target(root, new Vector3(-1.5f, 0, 3));
                     Target(root, new Vector3(3.5f, 0, 4));
                     break;
-                case 4:
-                    var acc = Prop<Accelerator>(root, "Accelerator", new Vector3(0, 0, -4), new Vector3(2, 1, 2));
-                    acc.Force = new Vector3(0, 0, 400);
-                    Scenes.Obj("effect_jiasu", acc.transform).AddComponent<Animation>();
-                    Cluster(root, 3);
-                    break;
-                case 11:
+                case 2:
                     var gateIn = Prop<TransGate>(root, "TransGate_In", new Vector3(0, 0, -4), new Vector3(2, 1, 1));
                     var gateOut = Prop<TransGate>(root, "TransGate_Out", new Vector3(-4, 0, 6), new Vector3(1, 1, 2));
                     gateIn.RelativeGate = gateOut;
@@ -58,7 +59,7 @@ namespace Host
                     Target(root, new Vector3(-1.5f, 0, 6));
                     Target(root, new Vector3(0.5f, 0, 6));
                     break;
-                case 12:
+                case 3:
                     var pool = Scenes.Obj("Whirlpool", root.transform, new Vector3(0, 0, -2));
                     var col = pool.AddComponent<SphereCollider>();
                     col.radius = 1f;
@@ -66,18 +67,16 @@ namespace Host
                     pool.AddComponent<Whirlpool>();
                     Cluster(root, 5);
                     break;
-                case 13:
-                    Cluster(root, 3);
-                    var colour = Target(root, new Vector3(0, 0, 6)).gameObject.AddComponent<CollisionColor>();
-                    colour.Collision = Scenes.Mat("Hit", Color.red);
-                    break;
-                case 14:
-                    var mover = Target(root, new Vector3(0, 0, 3));
+                case 4:
+                    var acc = Prop<Accelerator>(root, "Accelerator", new Vector3(0, 0, -4), new Vector3(2, 1, 2));
+                    acc.Force = new Vector3(0, 0, 400);
+                    Scenes.Obj("effect_jiasu", acc.transform).AddComponent<Animation>();
+                    var mover = Target(root, new Vector3(-0.5f, 0, 3));
                     mover.IsMovable = true;
                     var anim = mover.gameObject.AddComponent<DOTweenAnimation>();
                     anim.animationType = DOTweenAnimationType.LocalMove;
-                    anim.endValueV3 = new Vector3(2, 0, 3);
-                    anim.duration = 2f;
+                    anim.endValueV3 = new Vector3(0.5f, 0, 3);
+                    anim.duration = 8f;
                     anim.easeType = Ease.Linear;
                     anim.loops = -1;
                     anim.loopType = LoopType.Yoyo;
@@ -91,12 +90,13 @@ namespace Host
             return root;
         }
 
-        /// <summary>Three targets in a wedge, the first on the ball's line at depth z.</summary>
-        static void Cluster(GameObject root, float z)
+        /// <summary>Three targets in a wedge; answers the first, on the ball's line at depth z.</summary>
+        static LevelTarget Cluster(GameObject root, float z)
         {
-            Target(root, new Vector3(0, 0, z));
+            var front = Target(root, new Vector3(0, 0, z));
             Target(root, new Vector3(-0.6f, 0, z + 1));
             Target(root, new Vector3(0.6f, 0, z + 1));
+            return front;
         }
 
         static LevelTarget Target(GameObject root, Vector3 pos)

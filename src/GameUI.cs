@@ -61,6 +61,7 @@ public class GameUI : UIBase
         _lvManager.OnLevelStateChange += OnLevelStateChange;
         _lvManager.OnNewBall += OnNewBall;
         _lvManager.OnLevelCompleted += LevelCompleted;
+        _lvManager.OnTargetBeenHit += OnLvProgress;
     }
 
     public override void Open()
