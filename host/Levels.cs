@@ -56,8 +56,8 @@ namespace Host
                     gateOut.RelativeGate = gateIn;
                     gateIn.Direction = Vector3.back;
                     gateOut.Direction = Vector3.right;
-                    Target(root, new Vector3(-1.5f, 0, 6));
-                    Target(root, new Vector3(0.5f, 0, 6));
+                    Target(root, new Vector3(-2.5f, 0, 6));
+                    Target(root, new Vector3(-1.2f, 0, 6));
                     break;
                 case 3:
                     var pool = Scenes.Obj("Whirlpool", root.transform, new Vector3(0, 0, -2));

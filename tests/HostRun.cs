@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -31,15 +32,44 @@ namespace Tests
             return output.Result;
         }
 
-        /// <summary>Runs the host inside the test's own process, for tests that set a stand-in's state first.</summary>
-        public static string InProcess(string commands, string prefs = null)
+        /// <summary>
+        /// Runs the host inside the test's own process, for tests that set a stand-in's state first
+        /// or look at the scene between commands: each step is a command line ("a; b" for two) or
+        /// an Action run at that point.
+        /// </summary>
+        public static string InProcess(string prefs, params object[] steps)
         {
             var output = new StringWriter();
-            Host.Program.Run(new[] { "Main", "--prefs", prefs ?? NewPrefs() }, new StringReader(commands.Replace("; ", "\n")), output);
+            Host.Program.Run(new[] { "Main", "--prefs", prefs ?? NewPrefs() }, new Script(steps), output);
             return output.ToString();
         }
 
-        /// <summary>The text after the last `show` marker line that starts with the given words.</summary>
+        class Script : TextReader
+        {
+            readonly Queue<object> _steps = new Queue<object>();
+
+            public Script(object[] steps)
+            {
+                foreach (var step in steps)
+                {
+                    if (step is string line) foreach (var part in line.Split("; ")) _steps.Enqueue(part);
+                    else _steps.Enqueue(step);
+                }
+            }
+
+            public override string ReadLine()
+            {
+                while (_steps.Count > 0)
+                {
+                    var step = _steps.Dequeue();
+                    if (step is Action probe) probe();
+                    else return (string)step;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>The last printed line that starts with the given words.</summary>
         public static string Last(string output, string start)
         {
             string found = null;

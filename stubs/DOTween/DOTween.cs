@@ -22,6 +22,7 @@ namespace DG.Tweening
         internal bool Killed, Begun;
         internal Action Begin;
         internal Action<float> Apply;
+        internal int CreatedFrame = Time.frameCount;
 
         public void Kill(bool complete = false)
         {
@@ -51,6 +52,8 @@ namespace DG.Tweening
         internal bool Tick(float dt)
         {
             if (Killed || Target == null) return false;
+            // A tween made this frame starts moving on the next one.
+            if (Time.frameCount == CreatedFrame) return true;
             Elapsed += dt;
             if (Elapsed < Delay) return true;
             if (!Begun) { Begun = true; Begin?.Invoke(); }
@@ -82,6 +85,8 @@ namespace DG.Tweening
         {
             if (s_Instance == null)
             {
+                // Ticks after the scripts' Update, as when it is made during a frame.
+                Engine.ExecutionOrder[typeof(DOTweenTicker)] = 1000;
                 var go = new GameObject("[DOTween]");
                 DontDestroyOnLoad(go);
                 s_Instance = go.AddComponent<DOTweenTicker>();
