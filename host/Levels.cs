@@ -37,8 +37,9 @@ namespace Host
                 return root;
             }
 
-            // Sub-stage 1 of each stage holds a prop; the other sub-stages a plain wedge of targets.
-            switch (s == 1 ? f : -1)
+            // Sub-stage 1 of each stage holds a prop, sub-stage 2 of stage 1 a tweened target; the
+            // other sub-stages a plain wedge of targets.
+            switch (s == 1 ? f : -(f * 10 + s))
             {
                 case 0:
                     Cluster(root, 3).gameObject.AddComponent<CollisionColor>().Collision = Scenes.Mat("Hit", Color.red);
@@ -71,17 +72,19 @@ namespace Host
                     var acc = Prop<Accelerator>(root, "Accelerator", new Vector3(0, 0, -4), new Vector3(2, 1, 2));
                     acc.Force = new Vector3(0, 0, 400);
                     Scenes.Obj("effect_jiasu", acc.transform).AddComponent<Animation>();
-                    var mover = Target(root, new Vector3(-0.5f, 0, 3));
+                    Cluster(root, 3);
+                    break;
+                case -2:
+                    var mover = Cluster(root, 3);
                     mover.IsMovable = true;
                     var anim = mover.gameObject.AddComponent<DOTweenAnimation>();
                     anim.animationType = DOTweenAnimationType.LocalMove;
-                    anim.endValueV3 = new Vector3(0.5f, 0, 3);
+                    anim.endValueV3 = new Vector3(0, 0, 2.5f);
                     anim.duration = 8f;
                     anim.easeType = Ease.Linear;
                     anim.loops = -1;
                     anim.loopType = LoopType.Yoyo;
                     mover.gameObject.AddComponent<CollisionKillTween>().NeedToKillTweenObjs = new[] { mover.gameObject };
-                    Target(root, new Vector3(0, 0, 7));
                     break;
                 default:
                     Cluster(root, 3);

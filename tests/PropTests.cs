@@ -97,7 +97,7 @@ namespace Tests
         {
             // The tween sets the target back on its line (z 3) every frame until the hit kills it.
             Vector3 later = default;
-            HostRun.InProcess(PlayTests.Stage(4), PlayTests.Start + "; " + PlayTests.Shoot + "; wait 0.6",
+            HostRun.InProcess(PlayTests.Stage(0), PlayTests.Start + "; " + PlayTests.Shoot + "; wait 4.5; " + PlayTests.Shoot + "; wait 0.6",
                 (System.Action)(() => later = Mover().position));
             Assert.True(Mathf.Abs(later.z - 3f) > 0.5f, later.ToString());
         }

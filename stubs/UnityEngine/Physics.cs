@@ -131,21 +131,33 @@ namespace UnityEngine
             return Engine.FindAll<Collider>().Where(c => c.enabled).ToList();
         }
 
+        /// <summary>A fixed step, cut into sub-steps so that no body moves more than 0.2 in one.</summary>
         internal static void Step(float dt)
         {
-            foreach (var rb in Engine.FindAll<Rigidbody>())
+            var bodies = Engine.FindAll<Rigidbody>().Where(rb => !rb.isKinematic).ToList();
+            float fastest = bodies.Count == 0 ? 0 : bodies.Max(rb => rb.velocity.magnitude);
+            int steps = Mathf.Clamp(Mathf.CeilToInt(fastest * dt / 0.2f), 1, 10);
+            for (int i = 0; i < steps; i++)
             {
-                if (rb.isKinematic) continue;
-                if (rb.velocity != Vector3.zero)
-                {
-                    rb.transform.position += rb.velocity * dt;
-                    rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
-                }
+                foreach (var rb in bodies)
+                    if (!rb.m_Destroyed && !rb.isKinematic && rb.velocity != Vector3.zero)
+                    {
+                        rb.transform.position += rb.velocity * (dt / steps);
+                        rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt / steps);
+                    }
+                Contacts(i == steps - 1);
+            }
+            foreach (var rb in bodies)
+            {
                 // A body that stays under its sleep threshold for 0.2 s falls asleep.
                 if (0.5f * rb.velocity.sqrMagnitude < rb.sleepThreshold) { if (++rb.m_SlowSteps >= 10) rb.velocity = Vector3.zero; }
                 else rb.m_SlowSteps = 0;
             }
+        }
 
+        /// <summary>Stay messages go out once a fixed step, on its last sub-step.</summary>
+        static void Contacts(bool lastSubStep)
+        {
             var colliders = ActiveColliders();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -165,6 +177,7 @@ namespace UnityEngine
                     if (trigger)
                     {
                         string msg = wasTouching ? "OnTriggerStay" : "OnTriggerEnter";
+                        if (wasTouching && !lastSubStep) continue;
                         Engine.SendToObject(a.gameObject, msg, b);
                         Engine.SendToObject(b.gameObject, msg, a);
                         continue;
