@@ -85,6 +85,9 @@ namespace Host
         static void BuildMain()
         {
             Engine.ExecutionOrder[typeof(FirstSetup)] = 100;
+            // Project settings: balls pass through each other, and a ball in the skill layer through everything.
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Player"), true);
+            for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(LayerMask.NameToLayer("InSkill"), layer, true);
             RegisterResources();
 
             var main = Obj("Main");

@@ -124,6 +124,14 @@ namespace UnityEngine
         const float Skin = 0.001f;
         static readonly Dictionary<(Collider, Collider), bool> s_Touching = new Dictionary<(Collider, Collider), bool>();
 
+        static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_IgnoredLayers.Add((layer1, layer2)); s_IgnoredLayers.Add((layer2, layer1)); }
+            else { s_IgnoredLayers.Remove((layer1, layer2)); s_IgnoredLayers.Remove((layer2, layer1)); }
+        }
+
         static bool Dynamic(Rigidbody rb) { return rb != null && !rb.isKinematic; }
 
         static List<Collider> ActiveColliders()
@@ -167,6 +175,7 @@ namespace UnityEngine
                     if (a.m_Destroyed || b.m_Destroyed || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
                     var ra = a.attachedRigidbody; var rb = b.attachedRigidbody;
                     if (ra == null && rb == null || ra == rb) continue;
+                    if (s_IgnoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !Dynamic(ra) && !Dynamic(rb)) continue;
                     if (!Contact(a, b, out var normal, out var depth, out var point)) continue;
