@@ -52,6 +52,7 @@ public class SettingUI : UIBase
 
     void TogEvnt_Setting(bool state)
     {
+        OptionRoot.SetActive(state);
     }
 
     void TogEvnt_Vibrate(bool state)
