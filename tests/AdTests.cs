@@ -9,20 +9,6 @@ namespace Tests
 {
     public class AdTests
     {
-        static string Miss(int times)
-        {
-            var steps = "";
-            for (int i = 0; i < times; i++) steps += "; " + PlayTests.ShootBack + "; wait 2";
-            return steps;
-        }
-
-        static string Clear(int subStages)
-        {
-            var steps = "";
-            for (int i = 0; i < subStages; i++) steps += "; " + PlayTests.Shoot + "; wait 6";
-            return steps;
-        }
-
         static int Count(string output, string line)
         {
             return output.Split('\n').Count(l => l == line);
@@ -31,7 +17,7 @@ namespace Tests
         [Fact]
         public void RewardedAdOnGameOverRevivesWithReviveBalls()
         {
-            var output = HostRun.Run(PlayTests.Start + Miss(5) + "; click Btn_Revival; wait 0.5; show", PlayTests.Stage(0));
+            var output = HostRun.Run(PlayTests.Start + PlayTests.Miss(5) + "; click Btn_Revival; wait 0.5; show", PlayTests.Stage(0));
             Assert.Contains("[sdk] openAwardVideoAD revive", output);
             Assert.Contains("[sdk] CustomEventMap AwardVideo revive succeed", output);
             Assert.Contains("level 1-1 state Playing balls 3 ", HostRun.Last(output, "level "));
@@ -40,7 +26,7 @@ namespace Tests
         [Fact]
         public void DoubleOnTheWinScreenAddsTheGainAgainAndGoesOn()
         {
-            var output = HostRun.Run(PlayTests.Start + Clear(5) + "; click Btn_Double; wait 0.5; show", PlayTests.Stage(0));
+            var output = HostRun.Run(PlayTests.Start + PlayTests.Clear(5) + "; click Btn_Double; wait 0.5; show", PlayTests.Stage(0));
             Assert.Contains("[sdk] openAwardVideoAD gift", output);
             Assert.Contains("level 2-1 state Playing balls 5 diamonds 10 ", HostRun.Last(output, "level "));
         }
@@ -64,12 +50,12 @@ namespace Tests
             Assert.Equal(2, Count(banner, "[sdk] openBannerADBottom"));
 
             // Four clears inside a minute: the second asks for one, the fourth is held back.
-            var clears = HostRun.Run(PlayTests.Start + Clear(4), PlayTests.Stage(0));
+            var clears = HostRun.Run(PlayTests.Start + PlayTests.Clear(4), PlayTests.Stage(0));
             Assert.Equal(1, Count(clears, "[sdk] showInterstitialVideoAd success"));
             Assert.Contains("[sdk] CustomEventMap InterstitialVideo type success", clears);
             Assert.Contains("[sdk] finishLevel level_1", clears);
 
-            var fail = HostRun.Run(PlayTests.Start + Miss(5), PlayTests.Stage(0));
+            var fail = HostRun.Run(PlayTests.Start + PlayTests.Miss(5), PlayTests.Stage(0));
             Assert.Equal(1, Count(fail, "[sdk] showInterstitialVideoAd failed"));
             Assert.Contains("[sdk] failLevel level_1", fail);
         }
@@ -77,7 +63,7 @@ namespace Tests
         [Fact]
         public void NoAdsIsOfferedAndBillingAnswersUnpaid()
         {
-            var output = HostRun.Run("show; click NoADBtn; wait 0.5" + Miss(0) + "; tap 540 1500; wait 0.5" + Miss(5), PlayTests.Stage(0));
+            var output = HostRun.Run("show; click NoADBtn; wait 0.5; tap 540 1500; wait 0.5" + PlayTests.Miss(5), PlayTests.Stage(0));
             Assert.Contains("button NoADBtn: interactable", output);
             Assert.Contains("[sdk] pay 6 1", output);
             Assert.Contains("购买失败回调unpaid", output);
@@ -93,7 +79,7 @@ namespace Tests
             Assert.Contains("[sdk] gotoMarket", first);
             Assert.DoesNotContain("screen RateUI", first.Substring(first.LastIndexOf("screen SettingUI")));
 
-            var second = HostRun.Run(PlayTests.Start + "; " + PlayTests.Shoot + "; wait 1.5; show", PlayTests.Stage(4, "int\tRateManager__rateSucceed\t" + (first.Contains("gotoMarket") ? 1 : 0) + "\n"));
+            var second = HostRun.Run(PlayTests.Start + "; " + PlayTests.Shoot + "; wait 1.5; show", prefs);
             Assert.Contains("LevelComplete", second);
             Assert.DoesNotContain("screen RateUI", second);
         }
@@ -102,7 +88,7 @@ namespace Tests
         public void RatingWithFewerStarsIsNotAskedAgainThisRun()
         {
             var output = HostRun.Run(PlayTests.Start + "; " + PlayTests.Shoot + "; wait 1.5; click Btn_star3; click Btn_Confirm; wait 4"
-                + Miss(5) + "; click GameOverUI/Btn_Continue; wait 0.5; " + PlayTests.Shoot + "; wait 1.5; show", PlayTests.Stage(4));
+                + PlayTests.Miss(5) + "; click GameOverUI/Btn_Continue; wait 0.5; " + PlayTests.Shoot + "; wait 1.5; show", PlayTests.Stage(4));
             Assert.DoesNotContain("[sdk] gotoMarket", output);
             Assert.Contains("level 5-1 state Succeed", HostRun.Last(output, "level "));
             Assert.DoesNotContain("screen RateUI", output.Substring(output.LastIndexOf("screen SettingUI")));
@@ -148,9 +134,7 @@ namespace Tests
             SdkActivity.PayAmount = SdkActivity.NoAdAmount;
             try
             {
-                var steps = PlayTests.Start;
-                for (int i = 0; i < 5; i++) steps += "; " + PlayTests.ShootBack + "; wait 2";
-                var output = HostRun.InProcess(PlayTests.Stage(0), "show", steps);
+                var output = HostRun.InProcess(PlayTests.Stage(0), "show", PlayTests.Start + PlayTests.Miss(5));
                 Assert.DoesNotContain("NoADBtn", output);
                 Assert.DoesNotContain("openBannerAD", output);
                 Assert.DoesNotContain("showInterstitialVideoAd", output);

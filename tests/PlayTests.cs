@@ -52,6 +52,7 @@ namespace Tests
             Assert.Contains("[sound] play hit", output);
             Assert.Contains("[vibrate] 10 1", output);
             Assert.Contains("LevelComplete", output);
+            Assert.Contains("[sound] play complete.mp3", output);
             var afterHit = output.Substring(0, output.LastIndexOf("screen SettingUI"));
             Assert.Contains("fill Img_LvProgress: 1.00", afterHit);
             Assert.Contains("energy 3/10", afterHit);
@@ -62,17 +63,24 @@ namespace Tests
         [Fact]
         public void AfterSubStageFiveTheNextStageStartsAtSubStageOne()
         {
-            var steps = Start;
-            for (int i = 0; i < 5; i++) steps += "; " + Shoot + "; wait 6";
-            var output = HostRun.Run(steps + "; show", Stage(1));
+            var output = HostRun.Run(Start + Clear(5) + "; show", Stage(1));
             Assert.Contains("[sdk] finishLevel level_2", output);
             Assert.Contains("level 3-1 state Playing balls 5 ", HostRun.Last(output, "level "));
         }
 
-        static string Miss(int times)
+        /// <summary>Shots backwards out of the field, each costing a ball.</summary>
+        internal static string Miss(int times)
         {
             var steps = "";
             for (int i = 0; i < times; i++) steps += "; " + ShootBack + "; wait 2";
+            return steps;
+        }
+
+        /// <summary>Straight shots that clear the coming sub-stages, each waiting for the next to start.</summary>
+        internal static string Clear(int subStages)
+        {
+            var steps = "";
+            for (int i = 0; i < subStages; i++) steps += "; " + Shoot + "; wait 6";
             return steps;
         }
 
@@ -93,7 +101,7 @@ namespace Tests
         [Fact]
         public void RestartGoesBackToSubStageOne()
         {
-            var output = HostRun.Run(Start + "; " + Shoot + "; wait 6" + Miss(5) + "; show; click GameOverUI/Btn_Continue; wait 0.5; show", Stage(0));
+            var output = HostRun.Run(Start + Clear(1) + Miss(5) + "; show; click GameOverUI/Btn_Continue; wait 0.5; show", Stage(0));
             Assert.Contains("level 1-2 state Fail", output);
             Assert.Contains("level 1-1 state Playing balls 5 ", HostRun.Last(output, "level "));
         }
@@ -101,9 +109,7 @@ namespace Tests
         [Fact]
         public void BonusStageHasOneBallCollectsDiamondsAndShowsTheGain()
         {
-            var steps = Start;
-            for (int i = 0; i < 4; i++) steps += "; " + Shoot + "; wait 6";
-            var output = HostRun.Run(steps + "; show; " + Shoot + "; wait 6; show; click GameWinUI/Btn_Continue; wait 0.5; show", Stage(0));
+            var output = HostRun.Run(Start + Clear(4) + "; show; " + Shoot + "; wait 6; show; click GameWinUI/Btn_Continue; wait 0.5; show", Stage(0));
             Assert.Contains("level 1-5 state Playing balls 1 diamonds 0 ", output);
             Assert.Contains("[sound] play diamond.mp3", output);
             Assert.Contains("text Txt_DiamondCount: +5", output);
