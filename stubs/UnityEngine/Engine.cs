@@ -186,18 +186,17 @@ namespace UnityEngine
         }
 
         // ---------- frame loop ----------
-        static IEnumerable<MonoBehaviour> Running(bool started)
+        static List<MonoBehaviour> Running(bool started)
         {
-            var list = s_Behaviours.Where(mb => !mb.m_Destroyed && mb.m_Enabled && mb.m_Started == started
-                && mb.gameObject.activeInHierarchy).ToList();
-            return list.OrderBy(mb => mb.m_Order).ToList();
+            return s_Behaviours.Where(mb => !mb.m_Destroyed && mb.m_Enabled && mb.m_Started == started
+                && mb.gameObject.activeInHierarchy).OrderBy(mb => mb.m_Order).ToList();
         }
 
         static void RunStarts()
         {
             for (int guard = 0; guard < 10; guard++)
             {
-                var pending = Running(false).ToList();
+                var pending = Running(false);
                 if (pending.Count == 0) return;
                 foreach (var mb in pending)
                 {
@@ -236,7 +235,6 @@ namespace UnityEngine
             TickInvokes();
             CallAll("LateUpdate");
             CallAll("OnGUI");
-            GUI.EndFrame();
             Input.EndFrame();
             ProcessDestroys();
             if (s_PendingScene >= 0) LoadPendingScene();
@@ -444,10 +442,7 @@ namespace UnityEngine
                 dst.m_Components.Add(nc);
                 map[c] = nc;
             }
-            foreach (var child in src.transform.m_Children)
-            {
-                var cc = CopyHierarchy(child.gameObject, map, dst.transform);
-            }
+            foreach (var child in src.transform.m_Children) CopyHierarchy(child.gameObject, map, dst.transform);
             return dst;
         }
 

@@ -199,6 +199,5 @@ namespace UnityEngine
             return s_Clicked.Remove(text);
         }
 
-        internal static void EndFrame() { }
     }
 }
