@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("InProcess")]
     public class SchedulerTests
     {
         static void Tick(Scheduler s, int frames)
