@@ -81,10 +81,11 @@ namespace UnityEngine
             if (m != null) Call(mb, m, args);
         }
 
-        public static void SendToObject(GameObject go, string name, object arg)
+        /// <summary>Calls the named method on the object's scripts; disabled ones only when asked.</summary>
+        public static void SendToObject(GameObject go, string name, object arg, bool includeDisabled = false)
         {
             foreach (var c in go.m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed && mb.m_Enabled) Message(mb, name, arg);
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && (mb.m_Enabled || includeDisabled)) Message(mb, name, arg);
         }
 
         // ---------- activation ----------
@@ -166,13 +167,7 @@ namespace UnityEngine
 
         internal static Object FindObjectOfType(Type type)
         {
-            foreach (var o in s_Objects)
-            {
-                if (o.m_Destroyed || !o.activeInHierarchy) continue;
-                foreach (var c in o.m_Components)
-                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            }
-            return null;
+            return FindAll<Component>().FirstOrDefault(type.IsInstanceOfType);
         }
 
         public static IEnumerable<T> FindAll<T>(bool includeInactive = false) where T : Component

@@ -153,13 +153,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (var c in m_Components.ToArray())
-            {
-                if (!(c is MonoBehaviour mb) || c.m_Destroyed) continue;
-                var m = Engine.FindMethod(c.GetType(), methodName);
-                if (m == null) continue;
-                Engine.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
-            }
+            Engine.SendToObject(this, methodName, value, true);
         }
 
         public static GameObject Find(string name) { return Engine.Find(name); }
