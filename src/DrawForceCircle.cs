@@ -25,12 +25,12 @@ public class DrawForceCircle : MonoBehaviour
         {
             GameObject go = new GameObject("ForceCircleMesh");
             _ins = go.AddComponent<DrawForceCircle>();
-            _ins.mat = m;
+            _ins.meshRender.material = _ins.mat = m;
         }
         return _ins;
     }
 
-    void Start()
+    void Awake()
     {
         mesh = new Mesh();
         meshFilter = gameObject.AddComponent<MeshFilter>();

@@ -89,8 +89,6 @@ public class GameUI : UIBase
     {
         base.Close();
 
-        _lvManager.OnLevelStateChange -= OnLevelStateChange;
-
         ControlPlayer.Instance.OnAddForceEvnt -= BallAddForce;
         SkillManager.Instance.OnEnergyChange -= OnSkillEnergyChange;
 

@@ -18,9 +18,9 @@ public class RollTheBall : MonoBehaviour {
         {
             // Roll the joint depending on the velocity of the Rigidbody
             Vector3 velocity = rigidBody.velocity;
-            // Turns about velocity × down by an angle in degrees equal to the speed each frame, so
-            // it does not depend on frame rate.
-            transform.Rotate(Vector3.Cross(velocity, Vector3.down), velocity.magnitude);
+            // Turns about the world axis velocity × down by an angle in degrees equal to the speed
+            // each frame, so it does not depend on frame rate.
+            transform.Rotate(Vector3.Cross(velocity, Vector3.down), velocity.magnitude, Space.World);
         }
         else transform.rotation = Quaternion.identity;
     }

@@ -87,6 +87,7 @@ public class SkillManager : MonoSingleton<SkillManager> {
             for (int i = 0; i < _skillObjs.Count; i++) {
                 KillSkillObj(_skillObjs[i]);
             }
+            _skillObjs.Clear();
         }
 
         _ballIsOut = false;

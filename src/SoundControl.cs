@@ -86,6 +86,8 @@ public class SoundControl : MonoSingleton<SoundControl> {
     }
 
     private void AddBgmTimer() {
+        // One track timer at a time: a chain started again by the music switch replaces the old.
+        Scheduler.Instance.RemoveTimer(PlayBgmRandom);
         Scheduler.Instance.AddTimer(bgmLength, false, PlayBgmRandom);
     }
 

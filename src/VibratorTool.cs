@@ -17,6 +17,8 @@ public class VibratorTool : MonoSingleton<VibratorTool>
     /// 0 means idle; StartVibrator sets it to 2, Update vibrates when it is 2 and counts down to 0.
     /// </summary>
     int _needVivrate = 0;
+    long _time;
+    int _amplitude;
 
     void Awake()
     {
@@ -51,8 +53,9 @@ public class VibratorTool : MonoSingleton<VibratorTool>
         if (_needVivrate > 0)
             return;
 
-        // The time and amplitude arguments are ignored; SetVibrator always uses its defaults of 10
-        // ms and 1.
+        // The time and amplitude are kept for Update, which vibrates with them.
+        _time = time;
+        _amplitude = amplitude;
         _needVivrate = 2;
     }
 
@@ -68,7 +71,7 @@ public class VibratorTool : MonoSingleton<VibratorTool>
         {
             if (_needVivrate == 2)
             {
-                SetVibrator();
+                SetVibrator(_time, _amplitude);
             }
             _needVivrate--;
         }

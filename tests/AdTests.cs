@@ -101,17 +101,21 @@ namespace Tests
         [Fact]
         public void SkillArmsOnFullEnergyFiresClonesThatGoAtTheNextBallAndOtherwiseOffersAnAd()
         {
-            int clonesInFlight = -1, clonesAfter = -1;
+            int clonesInFlight = -1, clonesAfter = -1, pooled = -1, pooledAfterSecondSkill = -1;
             var output = HostRun.InProcess(PlayTests.Stage(0, "int\tkey_FirstSetupGiveSkill\t1\n"),
                 PlayTests.Start + "; click Btn_Skill; wait 0.5; show; click Btn_Skill; show; " + PlayTests.ShootBack + "; wait 0.5",
                 (System.Action)(() => clonesInFlight = Engine.FindAll<ClonePlayer>().Count()),
                 "wait 3",
-                (System.Action)(() => clonesAfter = Engine.FindAll<ClonePlayer>().Count()));
+                (System.Action)(() => (clonesAfter, pooled) = (Engine.FindAll<ClonePlayer>().Count(), Engine.FindAll<ClonePlayer>(true).Count())),
+                "click Btn_Skill; wait 0.5; click Btn_Skill; " + PlayTests.ShootBack + "; wait 3.5",
+                (System.Action)(() => pooledAfterSecondSkill = Engine.FindAll<ClonePlayer>(true).Count()));
             Assert.Contains("[sdk] openAwardVideoAD skill", output);
             Assert.Contains("energy 10/10", output);
             Assert.Contains("[sdk] CustomEvent Func_Skill_ClickBtn", output);
             Assert.Equal(4, clonesInFlight);
             Assert.Equal(0, clonesAfter);
+            // The pool takes the same clones back after each skill, so none is destroyed.
+            Assert.Equal(pooled, pooledAfterSecondSkill);
         }
 
         [Fact]

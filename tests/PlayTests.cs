@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -115,6 +116,38 @@ namespace Tests
             Assert.Contains("text Txt_DiamondCount: +5", output);
             Assert.Contains("text DiamondCount: 5", output);
             Assert.Contains("level 2-1 state Playing balls 5 diamonds 5 ", HostRun.Last(output, "level "));
+        }
+    }
+}
+
+namespace Tests
+{
+    [Collection("InProcess")]
+    public class PlayProbeTests
+    {
+        [Fact]
+        public void SlantedShotDrawsTheWedgeAsAStripAndRollsTheSkinAboutTheWorldAxis()
+        {
+            int[] triangles = null;
+            var skinRight = new System.Collections.Generic.List<UnityEngine.Vector3>();
+            var steps = new System.Collections.Generic.List<object> { PlayTests.Start + "; press 540 900; move 440 700; move 340 500",
+                (System.Action)(() => triangles = UnityEngine.GameObject.Find("ForceMesh").GetComponent<UnityEngine.MeshFilter>().mesh.triangles), "release" };
+            for (int i = 0; i < 5; i++)
+            {
+                steps.Add("wait 0.02");
+                steps.Add((System.Action)(() => skinRight.Add(GameLogic.ControlPlayer.Instance.transform.Find("SKin").rotation * UnityEngine.Vector3.right)));
+            }
+            HostRun.InProcess(PlayTests.Stage(0), steps.ToArray());
+
+            // Each triangle joins one pair of edge points with the next pair.
+            Assert.NotEmpty(triangles);
+            for (int i = 0; i < triangles.Length; i += 3)
+            {
+                var corners = new[] { triangles[i], triangles[i + 1], triangles[i + 2] };
+                Assert.InRange(corners.Max() - corners.Min(), 0, 3);
+            }
+            // Rolling straight about the horizontal axis across its path keeps the skin's side axis level.
+            Assert.All(skinRight, r => Assert.InRange(r.y, -0.05f, 0.05f));
         }
     }
 }

@@ -102,6 +102,20 @@ namespace Tests
             Assert.True(Mathf.Abs(later.z - 3f) > 0.5f, later.ToString());
         }
 
+        [Fact]
+        public void CloneEnteringTheWhirlpoolLeavesTheSpirallingBallToIt()
+        {
+            var output = HostRun.InProcess(PlayTests.Stage(3), PlayTests.Start + "; " + PlayTests.Shoot + "; wait 0.4",
+                (System.Action)(() =>
+                {
+                    var clone = Object.Instantiate(Engine.FindAll<ClonePlayer>(true).First().gameObject);
+                    clone.transform.position = new Vector3(0, 0, -2);
+                }),
+                "wait 1.5; show");
+            Assert.DoesNotContain("Exception", output);
+            Assert.Contains("balls 4 ", HostRun.Last(output, "level "));
+        }
+
         static Transform Mover()
         {
             return Engine.FindAll<CollisionKillTween>(true).First().transform;

@@ -10,14 +10,15 @@ namespace Tests
         {
             var prefs = PlayTests.Stage(0);
             var output = HostRun.Run("click Tog_Setting; show; click Tog_Sound; click Tog_Music; click OptionRoot/Tog_Vibrate; "
-                + PlayTests.Start + "; show; " + PlayTests.Shoot + "; wait 1; click Tog_Setting; click Tog_Music; wait 0.1", prefs);
+                + PlayTests.Start + "; show; " + PlayTests.Shoot + "; wait 1; click Tog_Setting; click Tog_Music; wait 125", prefs);
             var opened = output.Substring(0, output.IndexOf("stage root"));
             Assert.Contains("toggle Tog_Sound: on", opened);
             Assert.DoesNotContain("toggle Tog_Sound", output.Substring(output.LastIndexOf("screen SettingUI")));
             Assert.Contains("LevelComplete", output);
             Assert.DoesNotContain("[sound] play", output);
             Assert.DoesNotContain("[vibrate] 10 1", output);
-            Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("[music] play")));
+            // The switch restarts the music; its next track replaces the first chain's, not adds one.
+            Assert.Equal(3, output.Split('\n').Count(l => l.StartsWith("[music] play")));
 
             var next = HostRun.Run("click Tog_Setting; show", prefs);
             Assert.Contains("toggle Tog_Vibrate: off", next);

@@ -35,15 +35,15 @@ namespace GameLogic
             {
                 GameObject go = new GameObject("ForceMesh");
                 _ins = go.AddComponent<DrawForce>();
-                _ins.mat = m;
+                _ins.meshRender.material = _ins.mat = m;
             }
             return _ins;
         }
 
-        void Start()
+        void Awake()
         {
-            // The mesh is built in Start, so SetPosition or Clear before the first frame would hit
-            // a null mesh.
+            // The mesh is built in Awake, which AddComponent runs, so SetPosition and Clear work
+            // right after Init.
             mesh = new Mesh();
             meshFilter = gameObject.AddComponent<MeshFilter>();
             meshFilter.mesh = mesh;
@@ -164,9 +164,8 @@ namespace GameLogic
             int vertIndex = 0;
             int triIndex = 0;
 
-            // Index offsets 8 and 9 reach four vertices ahead, not the next pair, so each triangle
-            // spans two segments.
-            int[] triangleMap = { 0, 8, 1, 1, 8, 9 };
+            // Each segment joins this pair of edge points with the next pair as two triangles.
+            int[] triangleMap = { 0, 2, 1, 1, 2, 3 };
 
             for (int i = 0; i < path1.NumPoints; i++)
             {

@@ -162,8 +162,8 @@ namespace GameLogic
 
             if (!isEnd)
             {
-                // This sets the direction's y to the position's height, not zero.
-                dir.y = startPos.y;
+                // The last segment runs flat, along the direction's horizontal part.
+                dir = new Vector3(dir.x, 0, dir.z).normalized;
                 if (Physics.SphereCast(startPos, radius, dir, out hit, length, mask, QueryTriggerInteraction.Collide))
                 {
                     curPos = hit.point;

@@ -60,7 +60,9 @@ public class LevelPreLoadHandler : MonoSingleton<LevelPreLoadHandler> {
     IEnumerator PreloadNextLv(LevelID sourceID)
     {
         ResourceRequest requst = Resources.LoadAsync<GameObject>(GetLvPath(sourceID));
+        _loadingIDs.Add(sourceID);
         yield return requst;
+        _loadingIDs.Remove(sourceID);
         GameObject tmp = requst.asset as GameObject;
         // The first loaded asset is kept; a later load of the same ID is discarded.
         if(!_preLoadLvs.ContainsKey(sourceID))

@@ -54,7 +54,7 @@ namespace GameLogic.Config {
         }
 
         void OnDestroy() {
-            
+            _levelManager.OnLevelStateChange -= OnLevelStateChange;
         }
 
         public void Clean() {

@@ -28,9 +28,9 @@ namespace GameLogic.Prop
         }
         void OnTriggerStay(Collider other)
         {
-            if (_forceTarget != null)
+            if (_forceTarget != null && other.GetComponent<Rigidbody>() == _forceTarget)
             {
-                // Applied on each physics step while the player stays inside the trigger.
+                // Applied once on each physics step while the player stays inside the trigger.
                 _forceTarget.AddForce(Force, ForceMode.Force);
             }
         }

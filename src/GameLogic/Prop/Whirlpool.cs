@@ -80,8 +80,9 @@ namespace GameLogic.Prop {
 
         void OnTriggerEnter(Collider other) {
             if (other.CompareTag("Player")) {
-                controlPlayer = other.GetComponent<ControlPlayer>();
-                if (controlPlayer != null) {
+                ControlPlayer player = other.GetComponent<ControlPlayer>();
+                if (player != null) {
+                    controlPlayer = player;
                     // BeOtherControl marks the ball as moved by this spiral while it runs; this is
                     // set before the spiral starts.
                     controlPlayer.BeOtherControl = true;

@@ -48,6 +48,7 @@ namespace Assets.Script.RandomTool
             var bytes = new byte[4];
             var rng   = new RNGCryptoServiceProvider();
             rng.GetBytes(bytes);
+            rng.Dispose();
             return BitConverter.ToInt32(bytes, 0);
         }
 
