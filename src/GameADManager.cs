@@ -113,8 +113,7 @@ public class GameADManager : MonoBehaviour
         if (!IncludeAD)
             return false;
         getaward = false;
-        bool adType = InlandSdkTools.instance.ShowAwardVideo(eventtype);
-        return adType;
+        return InlandSdkTools.instance.ShowAwardVideo(eventtype);
     }
 
 
@@ -172,8 +171,7 @@ public class GameADManager : MonoBehaviour
         if (!IncludeAD)
             return;
 
-        bool noAD = NoAds();
-        if (noAD)
+        if (NoAds())
             return;
 
         InlandSdkTools.instance.ShowInterstitial(eventtype);
@@ -188,16 +186,14 @@ public class GameADManager : MonoBehaviour
     {
         if (!IncludeAD)
             return;
-        bool noAD = NoAds();
-        if (noAD)
+        if (NoAds())
             return;
         InlandSdkTools.instance.ShowInterstitialVideoAd(eventtype);
     }
 
     public void UpdateBannerState()
     {
-        bool noAD = NoAds();
-        if (noAD)
+        if (NoAds())
         {
             HideBanner();
         }
@@ -252,8 +248,7 @@ public class GameADManager : MonoBehaviour
     {
         if (!IncludeAD)
             return;
-        bool noAD = NoAds();
-        if (noAD)
+        if (NoAds())
             return;
         InlandSdkTools.instance.ShowBannerAd();
         Scheduler.Instance.AddTimer(25, false, HideBanner);

@@ -144,9 +144,9 @@ public class GameUI : UIBase
 
     void OnSkillEnergyChange()
     {
-        // The float casts avoid integer division; for example 3 of 10 energy gives a fill of 0.3
+        // The float cast avoids integer division; for example 3 of 10 energy gives a fill of 0.3
         // instead of 0.
-        Img_SkillProgress.fillAmount = (float)_skillManager.CurEnergy / (float)_skillManager.MaxEnergy;
+        Img_SkillProgress.fillAmount = (float)_skillManager.CurEnergy / _skillManager.MaxEnergy;
 
         bool needEffect = _skillManager.CurEnergy >= _skillManager.MaxEnergy;
 
@@ -239,7 +239,7 @@ public class GameUI : UIBase
     private void OnLvProgress(int count)
     {
         // The clamp holds overshoot at full; for example 12 of 10 targets gives 1.
-        Img_LvProgress.fillAmount = Mathf.Clamp01((float)count / (float)_maxLvTargetCount);
+        Img_LvProgress.fillAmount = Mathf.Clamp01((float)count / _maxLvTargetCount);
         if (Img_LvProgress.fillAmount == 1)
         {
             // Two yoyo loops scale up to 1.2 and back to the original size.

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 [AddComponentMenu("UI/Effects/Gradient")]
 public class Gradient : BaseMeshEffect
 {
-    [SerializeField] private Color32 topColor = (Color32)Color.white;
-    [SerializeField] private Color32 bottomColor = (Color32)Color.black;
+    [SerializeField] private Color32 topColor = Color.white;
+    [SerializeField] private Color32 bottomColor = Color.black;
  
     public override void ModifyMesh(VertexHelper vh)
     {

@@ -74,22 +74,12 @@ public struct LevelID {
 
     public static bool operator ==(LevelID left, LevelID right)
     {
-        bool result = false;
-        if (left.FirID == right.FirID && left.SecID == right.SecID)
-        {
-            result = true;
-        }
-        return result;
+        return left.FirID == right.FirID && left.SecID == right.SecID;
     }
 
 
     public static bool operator !=(LevelID left, LevelID right)
     {
-        bool result = false;
-        if (left.FirID != right.FirID || left.SecID != right.SecID)
-        {
-            result = true;
-        }
-        return result;
+        return left.FirID != right.FirID || left.SecID != right.SecID;
     }
 }

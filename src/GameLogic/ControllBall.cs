@@ -259,8 +259,7 @@ namespace GameLogic
         Vector3 CalcScreenToWorldPoint(Ray ray, Vector3 normal, Vector3 planPoint)
         {
             float d = Vector3.Dot(planPoint - ray.origin, normal) / Vector3.Dot(ray.direction, normal);
-            Vector3 cross = ray.origin + ray.direction * d;
-            return cross;
+            return ray.origin + ray.direction * d;
 
         }
 

@@ -279,11 +279,10 @@ namespace GameLogic
 			// Clean runs on the old root before it is destroyed; the delayed destroy leaves 3
 			// seconds for the exit animation.
 			_levelRootControl.Clean ();
-            var levelRoot = _levelRoot;
             if(immediately)
-                Destroy(levelRoot);
+                Destroy(_levelRoot);
             else
-                Destroy(levelRoot, 3);
+                Destroy(_levelRoot, 3);
 
         }
         /// <summary>

@@ -50,7 +50,7 @@ public class LevelPreLoadHandler : MonoSingleton<LevelPreLoadHandler> {
 		}
 
 		// Callers always get a new instance; the cached prefab is never handed out.
-		GameObject go = Instantiate(result) as GameObject;
+		GameObject go = Instantiate(result);
 		// Each request starts the async load of the next level's source ID.
 		StartCoroutine (PreloadNextLv (_lvRandomHandler.GetLvSourceID(id.GetNextID())));
 		return go;

@@ -23,8 +23,7 @@ namespace Assets.Config
    
        public void AddData(T Data)
        {
-           // Acts as a plain null check.
-           if (Data as T == null) {
+           if (Data == null) {
                return;
            }
            // On a duplicate key the first row stays and later ones are dropped.
