@@ -64,15 +64,15 @@ public class FirstSetup : MonoBehaviour
             AnnUI.SetActive(true);
             // Sets rather than adds; for example easy 3 and hard 2 give 50. Easy/hard progress
             // takes precedence, and "Level_" is only checked when both are 0.
-            PlayerPrefs.SetInt("PLAYER_DIAMOND_KEY",easy * 10 + hard * 10);
+            PlayerPrefs.SetInt(Const.PlayerPrefsKey.PlayerDiamond,easy * 10 + hard * 10);
             return;
         }
 
-        var num = PlayerPrefs.GetInt("Level_", 0);
+        var num = PlayerPrefs.GetInt(Const.PlayerPrefsKey.Level, 0);
         if (num > 0)
         {
             AnnUI.SetActive(true);
-            PlayerPrefs.SetInt("PLAYER_DIAMOND_KEY",num * 10);
+            PlayerPrefs.SetInt(Const.PlayerPrefsKey.PlayerDiamond,num * 10);
             return;
         }
     }

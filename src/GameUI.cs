@@ -195,7 +195,7 @@ public class GameUI : UIBase
     {
         // The reset button becomes usable again 0.2 seconds after the ball is shot.
         _isWaittingShot = false;
-        Scheduler.Instance.AddTimer(0.2f, false, DelayActiveResetBtn);
+        Scheduler.Instance.AddTimer(Const.ResetBtnDelay, false, DelayActiveResetBtn);
     }
 
     private void DelayActiveResetBtn()

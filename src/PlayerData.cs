@@ -19,7 +19,7 @@ public class PlayerData : Singleton<PlayerData> {
     }
 
     public void Initialize() {
-        Diamond = PlayerPrefs.GetInt("PLAYER_DIAMOND_KEY", 0);
+        Diamond = PlayerPrefs.GetInt(Const.PlayerPrefsKey.PlayerDiamond, Const.DefaultDiamondCount);
         LoadIsHaveBanner();
     }
 
@@ -51,7 +51,7 @@ public class PlayerData : Singleton<PlayerData> {
         // Listeners get the signed change, not the new total.
         if (OnDiamondChange != null)
             OnDiamondChange(-num);
-        PlayerPrefs.SetInt("PLAYER_DIAMOND_KEY", Diamond);
+        PlayerPrefs.SetInt(Const.PlayerPrefsKey.PlayerDiamond, Diamond);
     }
 
     public void AddDiamond(int num) {
@@ -61,7 +61,7 @@ public class PlayerData : Singleton<PlayerData> {
         Diamond += num;
         if (OnDiamondChange != null)
             OnDiamondChange(num);
-        PlayerPrefs.SetInt("PLAYER_DIAMOND_KEY", Diamond);
+        PlayerPrefs.SetInt(Const.PlayerPrefsKey.PlayerDiamond, Diamond);
     }
 
     public void SaveHaveBanner() {

@@ -62,8 +62,8 @@ public class SimpleShadowMap : MonoBehaviour
 
         // Only these four layers cast shadows; a layer name missing from the project makes
         // NameToLayer return -1, which breaks its shift.
-        cam.cullingMask = 1 << LayerMask.NameToLayer("Player") | 1 << LayerMask.NameToLayer("LevelTarget")
-            | 1 << LayerMask.NameToLayer("LevelObj") | 1 << LayerMask.NameToLayer("LevelObj_LineThrough");
+        cam.cullingMask = 1 << LayerMask.NameToLayer(Const.LayerName.Player) | 1 << LayerMask.NameToLayer(Const.LayerName.LevelTarget)
+            | 1 << LayerMask.NameToLayer(Const.LayerName.LevelObj) | 1 << LayerMask.NameToLayer("LevelObj_LineThrough");
         cam.backgroundColor = Color.white;
         cam.clearFlags = CameraClearFlags.SolidColor;
 

@@ -124,7 +124,7 @@ public class SkillManager : MonoSingleton<SkillManager> {
         IsDoingSkill = true;
         // Moves the main ball to the InSkill layer and makes it kinematic while clones fire, then
         // puts both back afterwards.
-        _controlPlayer.gameObject.layer = LayerMask.NameToLayer("InSkill");
+        _controlPlayer.gameObject.layer = LayerMask.NameToLayer(Const.LayerName.InSkill);
         _controlPlayer.Rigidbody.isKinematic = true;
         _doSkillCallback = callback;
         StartCoroutine(DoSkill_1(force));
@@ -151,7 +151,7 @@ public class SkillManager : MonoSingleton<SkillManager> {
             yield return wait;
         }
 
-        _controlPlayer.gameObject.layer = LayerMask.NameToLayer("Player");
+        _controlPlayer.gameObject.layer = LayerMask.NameToLayer(Const.LayerName.Player);
         _controlPlayer.Rigidbody.isKinematic = false;
         IsDoingSkill = false;
         if (_doSkillCallback != null) {

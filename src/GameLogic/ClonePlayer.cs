@@ -55,13 +55,13 @@ namespace GameLogic
             // tags.
             MonoSingleton<VibratorTool>.Instance.StartVibrator(10, 1);
             var obj = collision.gameObject;
-            if (obj.CompareTag("BounceWall"))
+            if (obj.CompareTag(Const.Tags.BounceWall))
             {            // play collision sound
                 MonoSingleton<SoundControl>.Instance.PlayBounceWallSound();
                 // show collision effect
                 ShowCollisionEffect(collision.contacts[0].point);
             }
-            else if (obj.CompareTag("NormalWall"))
+            else if (obj.CompareTag(Const.Tags.NormalWall))
             {
                 // play collision sound
                 MonoSingleton<SoundControl>.Instance.PlayNormalWallSound();

@@ -14,7 +14,7 @@ namespace GameLogic {
         }
 
         private void OnCollisionEnter(Collision collision) {
-            if (collision.gameObject.CompareTag("Player")) {
+            if (collision.gameObject.CompareTag(Const.Tags.Player)) {
                 // Sets sharedMaterial, so no per-renderer material copy is made.
                 _meshRenderer.sharedMaterial = Collision;
                 // Invoke looks the method up by name; renaming DelaySetNormalColor breaks the

@@ -11,7 +11,7 @@ namespace GameLogic
         {
             var hit = collision.gameObject;
             // A hit from either the player or another level target stops the listed animations.
-            if (hit.CompareTag("Player") || hit.CompareTag("LevelTarget"))
+            if (hit.CompareTag(Const.Tags.Player) || hit.CompareTag(Const.Tags.LevelTarget))
             {
                 if (NeedToKillTweenObjs == null || NeedToKillTweenObjs.Length <= 0)
                     return;

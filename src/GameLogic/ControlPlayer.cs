@@ -132,7 +132,7 @@ namespace GameLogic
             // The field is |y| <= 10, |x| <= 7.5 and z within 13 of the level root; leaving it
             // ends the shot. This check runs every step, so the event can fire again while the
             // ball stays outside.
-            if (Mathf.Abs(transform.position.y) > 10 || Mathf.Abs(transform.position.x) > 7.5f || transform.position.z > MonoSingleton<LevelManager>.Instance.LevelRoot.transform.position.z + 13 || transform.position.z < MonoSingleton<LevelManager>.Instance.LevelRoot.transform.position.z - 13)
+            if (Mathf.Abs(transform.position.y) > LevelManager.SceneLimitY || Mathf.Abs(transform.position.x) > 7.5f || transform.position.z > MonoSingleton<LevelManager>.Instance.LevelRoot.transform.position.z + 13 || transform.position.z < MonoSingleton<LevelManager>.Instance.LevelRoot.transform.position.z - 13)
                 SetStopMove();
         }
 
@@ -249,13 +249,13 @@ namespace GameLogic
 
             var go = collision.gameObject;
 
-            if (go.CompareTag("BounceWall"))
+            if (go.CompareTag(Const.Tags.BounceWall))
             {
                 _soundControl.PlayBounceWallSound();
                 // Only the first contact point is used for the effect.
                 ShowCollisionEffect(collision.contacts[0].point);
             }
-            else if (go.CompareTag("NormalWall"))
+            else if (go.CompareTag(Const.Tags.NormalWall))
             {
                 _soundControl.PlayNormalWallSound();
                 ShowCollisionEffect(collision.contacts[0].point);

@@ -103,7 +103,7 @@ namespace GameLogic
             var isEnd = false;  //如果碰撞到没有反射的物体则终止
             path.Clear();
 
-            LayerMask mask = 1 << LayerMask.NameToLayer("LevelObj") | 1 << LayerMask.NameToLayer("LevelTarget");
+            LayerMask mask = 1 << LayerMask.NameToLayer(Const.LayerName.LevelObj) | 1 << LayerMask.NameToLayer(Const.LayerName.LevelTarget);
             for (int i = 0; i < reflectCount; i++)
             {
                 if (Physics.SphereCast(startPos, radius, dir, out hit, length, mask, QueryTriggerInteraction.Collide))
@@ -117,7 +117,7 @@ namespace GameLogic
                     var dis = (startPos - curPos).magnitude;
 
                     // Anything other than a NormalWall or BounceWall ends the path.
-                    if (!hit.transform.CompareTag("NormalWall") && !hit.transform.CompareTag("BounceWall"))
+                    if (!hit.transform.CompareTag(Const.Tags.NormalWall) && !hit.transform.CompareTag(Const.Tags.BounceWall))
                     {
                         isEnd = true;
                     }

@@ -19,7 +19,7 @@ namespace GameLogic
 		public bool UseThisLvID;
 		public LevelID LevelID;
         /// <summary>
-        /// Scene height limit in world units; no use of it appears here.
+        /// Scene height limit in world units; the ball and the targets leave play past it.
         /// </summary>
         public const float SceneLimitY = 10;
 
@@ -87,7 +87,7 @@ namespace GameLogic
 			}
 			set {
 				_curLevel = value;
-				PlayerPrefs.SetInt("Level_Mode3",_curLevel.FirID);
+				PlayerPrefs.SetInt(Const.PlayerPrefsKey.Level_Mode3,_curLevel.FirID);
 			}
 		}
       
@@ -111,7 +111,7 @@ namespace GameLogic
 			LevelPreLoadHandler.Instance.Initialize ();
             // Resumes the saved stage number, falling back to the configured minimum, always at
             // sub-stage 1.
-            _curLevel = new LevelID(PlayerPrefs.GetInt("Level_Mode3", Singleton<ConfigManger>.Instance.GameParam.MinLevel),1);
+            _curLevel = new LevelID(PlayerPrefs.GetInt(Const.PlayerPrefsKey.Level_Mode3, Singleton<ConfigManger>.Instance.GameParam.MinLevel),1);
 			LevelState = ELevelState.None;
         }
 
@@ -150,7 +150,7 @@ namespace GameLogic
             {
                 // Non-immediate loads place each stage 35 units further along z, e.g. 0, 35, 70,
                 // so the camera can move forward to it.
-                _levelRoot.transform.position = _curLvRootPos + Vector3.forward * 35;
+                _levelRoot.transform.position = _curLvRootPos + Vector3.forward * Const.LevelObjDistance;
             }
             // Remembered so the next non-immediate load is offset from this position.
             _curLvRootPos = _levelRoot.transform.position;
@@ -174,14 +174,14 @@ namespace GameLogic
 		/// </summary>
 		public void ToNextLevel(bool immediately = false)
 		{
-			immediately = (CurLevel.SecID == 5);
+			immediately = (CurLevel.SecID == Const.SmallLvCountPerLv);
 			DestroyLevelRoot(immediately);
 			CurLevel = CurLevel.AddSec();
 			LoadLevel(immediately);
 			if(immediately)
 				StartLevel();
 			else
-				StartLevel (1);
+				StartLevel (Const.CrossLvTimer);
 		}
 
 		/// <summary>
@@ -342,7 +342,7 @@ namespace GameLogic
 		void LevelSucceed()
 		{
 			//为了测试文件读取问题
-			if (CurLevel.SecID == 5)
+			if (CurLevel.SecID == Const.SmallLvCountPerLv)
 				LevelPreLoadHandler.Instance.ClearCurLvObj (CurLevel.FirID);
 			LevelState = ELevelState.Succeed;
 
@@ -486,7 +486,7 @@ namespace GameLogic
 		/// </summary>
 		public static bool IsDiamondLevel(LevelID id)
 		{
-			if (id.FirID % 2 == 0 && id.SecID == 5)
+			if (id.FirID % 2 == 0 && id.SecID == Const.SmallLvCountPerLv)
 				return true;
 			return false;
 		}

@@ -81,7 +81,7 @@ namespace GameLogic {
                 if (Rigidbody.velocity.magnitude <= 0.1f) {
                     Die();
                 }
-                else if (Mathf.Abs(Rigidbody.position.y) > 10f) {
+                else if (Mathf.Abs(Rigidbody.position.y) > LevelManager.SceneLimitY) {
                     Die();
                 }
                 else if(_checkDieTimer > 2f) {
@@ -110,12 +110,12 @@ namespace GameLogic {
             GameObject other = collision.gameObject;
 
             //play basic Target Hit sound
-            if (other.CompareTag("LevelTarget")) {
+            if (other.CompareTag(Const.Tags.LevelTarget)) {
                 
                 MonoSingleton<SoundControl>.Instance.PlayTargetSound();
             }
 
-            if (other.CompareTag("Player")) {
+            if (other.CompareTag(Const.Tags.Player)) {
                 
                 MonoSingleton<SoundControl>.Instance.PlayTargetSound();
                 BeenHitByPlayer();

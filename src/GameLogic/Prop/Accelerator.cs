@@ -18,7 +18,7 @@ namespace GameLogic.Prop
 
         void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject.CompareTag("Player"))
+            if (other.gameObject.CompareTag(Const.Tags.Player))
             {
                 // Only the player's rigidbody is pushed; exit of any collider clears it.
                 _forceTarget = other.GetComponent<Rigidbody>();

@@ -38,7 +38,7 @@ namespace GameLogic.Prop
 
         void OnCollisionExit(Collision collision)
         {
-            if(collision.gameObject.CompareTag("Player"))
+            if(collision.gameObject.CompareTag(Const.Tags.Player))
             {
                 _bounceTimer++;
                 // The counter still increases past the limit, so later contacts keep being

@@ -9,7 +9,7 @@ namespace GameLogic.Prop
 
 				void OnTriggerEnter(Collider other)
 				{
-						if (other.gameObject.CompareTag("Player"))
+						if (other.gameObject.CompareTag(Const.Tags.Player))
 						{
 								TriggerDiamond ();
 						}

@@ -10,7 +10,7 @@ namespace GameLogic.Prop {
         /// (3,0,0), and the vertical part is always cleared.
         /// </summary>
         void OnCollisionExit(Collision collision) {
-            if (collision.gameObject.CompareTag("Player")) {
+            if (collision.gameObject.CompareTag(Const.Tags.Player)) {
                 Vector3 velocity = collision.rigidbody.velocity;
                 velocity *= Bounce;
                 velocity.y = 0;

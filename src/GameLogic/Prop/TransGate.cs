@@ -39,7 +39,7 @@ namespace GameLogic.Prop {
             // is not sent straight back; the mark is cleared when the ball leaves it.
             if (_workState == EWorkState.Transting) return;
 
-            if (other.gameObject.CompareTag("Player")) {
+            if (other.gameObject.CompareTag(Const.Tags.Player)) {
                 isFromMe = true;
                 RelativeGate.SetState(EWorkState.Transting);
                 Vector3 pos = RelativeGate.transform.position;

@@ -79,7 +79,7 @@ namespace GameLogic.Prop {
         }
 
         void OnTriggerEnter(Collider other) {
-            if (other.CompareTag("Player")) {
+            if (other.CompareTag(Const.Tags.Player)) {
                 ControlPlayer player = other.GetComponent<ControlPlayer>();
                 if (player != null) {
                     controlPlayer = player;
