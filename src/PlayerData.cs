@@ -28,11 +28,11 @@ public class PlayerData : Singleton<PlayerData> {
 
     //check has some diamond ,is return true, in not ,return false
     public bool IsDiamondEnough(int num, bool needTip = false) {
-        bool isNotEnough = Diamond >= num;
-        if (!isNotEnough && needTip) {
+        bool isEnough = Diamond >= num;
+        if (!isEnough && needTip) {
             HintManager.AddHint(CommonString.GetStringByID(2));
         }
-        return isNotEnough;
+        return isEnough;
     }
 
     /// <summary>

@@ -127,7 +127,7 @@ public class SkillManager : MonoSingleton<SkillManager> {
         _controlPlayer.gameObject.layer = LayerMask.NameToLayer(Const.LayerName.InSkill);
         _controlPlayer.Rigidbody.isKinematic = true;
         _doSkillCallback = callback;
-        StartCoroutine(DoSkill_1(force));
+        StartCoroutine(LaunchClones(force));
     }
 
     //need Kill Cloned skill obj
@@ -141,13 +141,13 @@ public class SkillManager : MonoSingleton<SkillManager> {
         }
     }
 
-    IEnumerator DoSkill_1(Vector3 force) {
+    IEnumerator LaunchClones(Vector3 force) {
         WaitForSeconds wait = new WaitForSeconds(0.1f);
         // One pooled slot is the main ball, so count - 1 clones are launched, spaced 0.1 seconds
         // apart.
         int count = Singleton<ConfigManger>.Instance.GameParam.SkillSpawnBallCount - 1;
         for (int i = 0; i < count; i++) {
-            DoSkill_1_step(force);
+            LaunchClone(force);
             yield return wait;
         }
 
@@ -160,11 +160,11 @@ public class SkillManager : MonoSingleton<SkillManager> {
         }
     }
 
-    void DoSkill_1_step(Vector3 force) {
-        float degree = 10f;
+    void LaunchClone(Vector3 force) {
+        float scatter = 10f;
         // Scatters only x and z, by up to 10 units either way; y is kept as given.
-        Vector3 randomForce = new Vector3(UnityEngine.Random.Range(force.x - degree, force.x + degree), force.y,
-            UnityEngine.Random.Range(force.z - degree, force.z + degree));
+        Vector3 randomForce = new Vector3(UnityEngine.Random.Range(force.x - scatter, force.x + scatter), force.y,
+            UnityEngine.Random.Range(force.z - scatter, force.z + scatter));
         
         GameObject go = _objPool.Spawn(true);
         _skillObjs.Add(go);

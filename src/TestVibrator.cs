@@ -60,14 +60,14 @@ public class TestVibrator : MonoBehaviour
     public void StartVibrator()
     {
         // Restarting the coroutine by name stops any earlier burst before a new one starts.
-        StopCoroutine("BuyAnimator");
-        StartCoroutine("BuyAnimator");
+        StopCoroutine("VibrateBurst");
+        StartCoroutine("VibrateBurst");
     }
 
     /// <summary>
     /// Vibrates ten times in all, 0.1 seconds apart: nine in the loop and one after it.
     /// </summary>
-    IEnumerator BuyAnimator()
+    IEnumerator VibrateBurst()
     {
         // Slider values are cut to whole numbers, so 12.7 becomes 12 milliseconds.
         long time = (int)slider_milliseconds.value;

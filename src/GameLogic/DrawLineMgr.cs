@@ -64,9 +64,9 @@ namespace GameLogic
                 }
             }
 
-            var go = new LineInfo(obj, width, mat);
-            lineInfos.Add(go);
-            return go;
+            var info = new LineInfo(obj, width, mat);
+            lineInfos.Add(info);
+            return info;
         }
 
         //拿到可能产生联动效果的物体

@@ -11,14 +11,14 @@ namespace GameLogic.Prop
         public float MaxSpeed = 40;
         public float Bounce = 2;
         public int BounceTime = 5;
-        private int _bounceTimer;
+        private int _bounceCount;
 
         void OnEnable()
         {
-            _bounceTimer = 0;
+            _bounceCount = 0;
             if (mLevelManager !=null)
             {
-                mLevelManager.OnNewBall += LevelStateChange;
+                mLevelManager.OnNewBall += OnNewBall;
             }
         }
 
@@ -26,24 +26,24 @@ namespace GameLogic.Prop
         {
             if(mLevelManager != null)
             {
-                mLevelManager.OnNewBall -= LevelStateChange;
+                mLevelManager.OnNewBall -= OnNewBall;
             }
         }
 
-        void LevelStateChange()
+        void OnNewBall()
         {
             // Reset on each new ball so every ball gets a full set of bounces.
-            _bounceTimer = 0;
+            _bounceCount = 0;
         }
 
         void OnCollisionExit(Collision collision)
         {
             if(collision.gameObject.CompareTag(Const.Tags.Player))
             {
-                _bounceTimer++;
+                _bounceCount++;
                 // The counter still increases past the limit, so later contacts keep being
                 // ignored.
-                if (_bounceTimer > BounceTime)
+                if (_bounceCount > BounceTime)
                     return;
                 Vector3 v = collision.rigidbody.velocity;
                 v = v * Bounce;
